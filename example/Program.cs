@@ -32,11 +32,15 @@ public static class Program
             var found = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == (arg == null ? 0 : 1));
             if (found == null) continue;
-            var type = arg == null ? null : found.GetParameters()[0].ParameterType;
-            object value = type == typeof(Collider) ? Engine.Find(arg)?.GetComponent<Collider>() : arg == null ? null : Convert.ChangeType(arg, type);
+            object[] args = null;
+            if (arg != null)
+            {
+                var type = found.GetParameters()[0].ParameterType;
+                args = new[] { type == typeof(Collider) ? Engine.Find(arg)?.GetComponent<Collider>() : Convert.ChangeType(arg, type) };
+            }
             try
             {
-                var result = found.Invoke(receiver, arg == null ? null : new[] { value });
+                var result = found.Invoke(receiver, args);
                 if (found.ReturnType != typeof(void)) Console.WriteLine(result);
             }
             catch (TargetInvocationException e)
