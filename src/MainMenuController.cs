@@ -192,6 +192,7 @@ public class MainMenuController : MonoBehaviour
         ShowPlayerSelection();
         SetSavedPlayer();
         UpdateCash();
+        UpdateCost();
     }
     public void SetSavedPlayer()
     {

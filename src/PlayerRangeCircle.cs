@@ -18,9 +18,10 @@ public class PlayerRangeCircle : MonoBehaviour {
 	void Update () {
 		if (IsScale) {
             Time.timeScale = .5f;
-            // Scaled deltaTime at timeScale 0.5 gives half a unit of growth per real second.
+            // Scaled deltaTime at timeScale 0.5 gives half a unit of growth per real second; the first
+            // invoke stops it half a scaled second (one real second) later.
             transform.localScale += Vector3.one * Time.deltaTime;
-            Invoke("DisableRange", .005f);
+            Invoke("DisableRange", .5f);
         }
 	}
     void DisableRange()

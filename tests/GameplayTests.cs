@@ -59,10 +59,12 @@ public class GameplayTests : SceneTest
         Assert.Equal(RingStart, ring.localScale.x);
         Do("wait 0.02");
         Assert.Equal(0.5f, Time.timeScale);
-        Do("wait 0.1");
+        Do("wait 0.9");
+        Assert.Equal(0.5f, Time.timeScale);
+        Do("wait 0.2");
         Assert.Equal(1, Time.timeScale);
         float grown = ring.localScale.x;
-        Assert.True(grown > RingStart);
+        Assert.Equal(RingStart + 0.52f, grown, 0.011f);
         Do("wait 1");
         Assert.Equal(grown, ring.localScale.x);
         Do("send RangeCircle SetActive false", "send RangeCircle SetActive true");
