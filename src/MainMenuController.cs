@@ -522,8 +522,8 @@ public class MainMenuController : MonoBehaviour
         print("Level Clicked" + Levelname);
         // The button passes a one-based level number; it is saved zero-based under "Level".
         // Non-numeric text makes int.Parse throw before the scene loads.
-        int myVariable = int.Parse(Levelname);
-        PlayerPrefs.SetInt("Level", myVariable - 1);
+        int levelNumber = int.Parse(Levelname);
+        PlayerPrefs.SetInt("Level", levelNumber - 1);
         // Loading is shown before LoadScene; Start hides it again once a scene with this
         // controller comes up.
         UniversalController.Instance.ShowLoading();
@@ -558,7 +558,7 @@ public class MainMenuController : MonoBehaviour
 
         // Levels are ordered by the integer in child index 3's Text, not by hierarchy order; a
         // label that is empty or non-numeric makes int.Parse throw and stops the rebuild.
-        Levels = Levels.OrderBy(lst => int.Parse((lst.transform.GetChild(3).GetComponent<Text>().text.Trim()).ToString())).ToList();
+        Levels = Levels.OrderBy(lst => int.Parse(lst.transform.GetChild(3).GetComponent<Text>().text.Trim())).ToList();
 
     }
 
