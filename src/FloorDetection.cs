@@ -20,14 +20,14 @@ public class FloorDetection : MonoBehaviour {
     public bool IsHasFire;
     public AudioClip JumpSound;
     ParticleSystem[] FireComponents; 
-    Controller myCOntroller;
+    Controller myController;
 	// Use this for initialization
 	void Start () {
         PlayerController = GetComponent<vThirdPersonController>();
         PlayerMelee = GetComponent<vMeleeManager>();
         GroundParticle = GameObject.FindGameObjectWithTag("GroundParticle").transform.GetChild(0).gameObject;
         CustomeEffectsSource = GameObject.FindGameObjectWithTag("ImpactSource").GetComponent<AudioSource>();
-        myCOntroller = FindObjectOfType<Controller>();
+        myController = FindObjectOfType<Controller>();
     }
 
 	// Update is called once per frame
